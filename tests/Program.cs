@@ -15,7 +15,6 @@ namespace SymeVan.Plugin.Framework.Tests
             try
             {
                 Composable.SatifyAll();
-                Console.Write("started");
             }
             catch (TypeInitializationException ex)
             {
