@@ -59,7 +59,7 @@ namespace SymeVan.Plugin.Framework.Tests
 
             Assert.Single(Composable.ExportedTypes, p => p.Interface == typeof(ICounter));
             Assert.Single(Composable.LoadedAssemblies, p => p == typeof(ComposableTests).Assembly.FullName);
-            Assert.Equal(5, Composable.ImportsPerType[typeof(Importer).GUID].Count);
+            Assert.Equal(6, Composable.ImportsPerType[typeof(Importer).GUID].Count);
         }
 
         [Fact]
@@ -111,6 +111,7 @@ namespace SymeVan.Plugin.Framework.Tests
 
             Assert.IsType<SharedCounter>(first.Counter);
             Assert.Same(first.Counter, second.Counter);
+            Assert.Same(first.Counter, second.CounterWithMetaData.Value);
             Assert.NotSame(first.One, second.One);
         }
 

@@ -59,6 +59,9 @@ namespace SymeVan.Plugin.Framework.Tests
 
         [ImportOne(typeof(ICounter))]
         public ICounter Counter { get; set; }
+
+        [ImportOne(typeof(ICounter))]
+        public WithMetaData<ICounter, MetadataExportAttribute> CounterWithMetaData { get; set; }
     }
 
     public class BrokenImporter

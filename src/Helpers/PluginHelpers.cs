@@ -20,7 +20,7 @@ namespace SymeVan.Plugin.Framework.Helpers
             {
                 //Export stuff
                 ExportedType existingExport = Composable.ExportedTypes.Single(p => p.TypeName == importedType.TypeName);
-                if (existingExport.InstancePolicy == InstancePolicy.Shared)
+                if (existingExport.InstancePolicy == InstancePolicy.Shared && importedType.PropertyType.Name != typeof(WithMetaData<,>).Name)
                     return existingExport.Singleton;
 
 
@@ -36,7 +36,7 @@ namespace SymeVan.Plugin.Framework.Helpers
                     instance.GetType().GetProperty("MetaData").SetValue(instance, existing.MetaData, null);
 
                     //Set the export
-                    instance.GetType().GetProperty("Value").SetValue(instance, Activator.CreateInstance(existing.Type), null);
+                    instance.GetType().GetProperty("Value").SetValue(instance, existingExport.InstancePolicy == InstancePolicy.Shared ? existingExport.Singleton : Activator.CreateInstance(existing.Type), null);
 
                     return instance;
                 }
