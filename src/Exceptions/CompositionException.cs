@@ -1,5 +1,4 @@
 using System;
-using SymeVan.Plugin.Framework.Exceptions;
 
 namespace SymeVan.Plugin.Framework.Exceptions
 {

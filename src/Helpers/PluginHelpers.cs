@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using SymeVan.Plugin.Framework.Attributes;
 
 namespace SymeVan.Plugin.Framework.Helpers
 {
