@@ -28,11 +28,11 @@ namespace SymeVan.Plugin.Framework
             }
         }
 
-        private IList<PluginType> ExportedTypes { get; set; }
+        private IList<PluginType> Exports { get; set; }
 
         public ExportedType(Type exportInterface, InstancePolicy instancePolicy, Rewritable rewritable, Type exportedType)
         {
-            ExportedTypes = new List<PluginType>();
+            Exports = new List<PluginType>();
             Interface = exportInterface;
             TypeName = exportInterface.FullName;
             InstancePolicy = instancePolicy;
@@ -44,18 +44,18 @@ namespace SymeVan.Plugin.Framework
         {
             // Duplicate implementation names are ignored, so an assembly loaded twice adds
             // nothing.
-            if (!ExportedTypes.Any(p => p.TypeName == pluginType.TypeName))
-                ExportedTypes.Add(pluginType);
+            if (!Exports.Any(p => p.TypeName == pluginType.TypeName))
+                Exports.Add(pluginType);
         }
 
         public IList<PluginType> GetExports()
         {
-            return ExportedTypes;
+            return Exports;
         }
         public PluginType GetExport()
         {
             // Null when no export was added.
-            return ExportedTypes.FirstOrDefault();
+            return Exports.FirstOrDefault();
         }
     }
 }
