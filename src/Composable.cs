@@ -234,7 +234,7 @@ namespace SymeVan.Plugin.Framework
                 if (!ImportsPerType.ContainsKey(obj.GetType().GUID))
                     return;
 
-                //instance of the current type
+                //type of the current instance
                 var myType = obj.GetType();
 
                 foreach (ImportedType property in ImportsPerType[obj.GetType().GUID].Values)

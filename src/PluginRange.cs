@@ -1,7 +1,7 @@
 namespace SymeVan.Plugin.Framework
 {
     /// <summary>
-    /// Not read by the composition code shown here.
+    /// Not read by the composition code.
     /// </summary>
     public enum PluginRange
     {
