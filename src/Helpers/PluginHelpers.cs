@@ -19,10 +19,6 @@ namespace SymeVan.Plugin.Framework.Helpers
             {
                 //Export stuff
                 ExportedType existingExport = Composable.ExportedTypes.Single(p => p.TypeName == importedType.TypeName);
-                if (existingExport.InstancePolicy == InstancePolicy.Shared && importedType.PropertyType.Name != typeof(WithMetaData<,>).Name)
-                    return existingExport.Singleton;
-
-
                 var existing = existingExport.GetExport();
 
                 // Matches by generic name only, so any type named WithMetaData`2 qualifies.
@@ -39,6 +35,9 @@ namespace SymeVan.Plugin.Framework.Helpers
 
                     return instance;
                 }
+
+                if (existingExport.InstancePolicy == InstancePolicy.Shared)
+                    return existingExport.Singleton;
 
                 // Without metadata, the first registered implementation is created fresh.
                 return Activator.CreateInstance(Composable.ExportedTypes.Single(p => p.TypeName == importedType.TypeName).GetExport().Type);
